@@ -13,11 +13,12 @@ public class CalculateLevelDead : MonoBehaviour {
 	}
 	/// <summary>
 	/// Returns true only when every EnemyHealth and GangAi listed reports isDead; empty arrays
-	/// leave both flags at their Start value of true.
+	/// leave both flags true.
 	/// </summary>
 	public bool CalculateDead()
     {
-        
+        humandead = true;
+        objectdead = true;
         foreach(EnemyHealth script in health_script)
         {
             if (!script.isDead)

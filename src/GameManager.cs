@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 
 /// <summary>
 /// Drives the in-level panels by child index under "Dialogues": 0 pause, 1 video offer, 2 shown
