@@ -163,11 +163,14 @@ namespace UnityEngine
             EndFrame();
         }
 
-        /// <summary>Ends the frame: a pending scene load happens, and new scripts get their Start.</summary>
+        /// <summary>
+        /// Ends the frame: new scripts get their Start and a pending scene load happens; a load that the
+        /// new scene asks for at once waits for the next frame's end.
+        /// </summary>
         public static void EndFrame()
         {
             RunStarts();
-            while (nextLevel >= 0)
+            if (nextLevel >= 0)
             {
                 Application.loadedLevel = nextLevel;
                 nextLevel = -1;
