@@ -1,6 +1,7 @@
 // The host program: plays Unity's part for the game. It makes the four scenes of the build list, starts
 // scene 0 and passes typed lines on as button presses, frames and joystick input.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using CnControls;
@@ -177,8 +178,8 @@ public static class Program
         {
             var levelObject = Make("Level" + level, levels, false);
             var rule = levelObject.AddComponent<CalculateLevelDead>();
-            var health = new System.Collections.Generic.List<EnemyHealth>();
-            var gang = new System.Collections.Generic.List<GangAi>();
+            var health = new List<EnemyHealth>();
+            var gang = new List<GangAi>();
             for (int kind = 0; kind < 6; kind++)
             {
                 for (int i = 0; i < targets[level][kind] - '0'; i++)
