@@ -28,11 +28,11 @@ public class MachineGunFire : MonoBehaviour {
                 {
                     // Clamping to 87.9999 degrees gives y of about 0.6947, just under 0.7, so the
                     // outer checks still allow turning on the next frame.
-                    muzzle.localRotation = Quaternion.Euler(muzzle.localRotation.x, 87.9999f, muzzle.localRotation.z); ;
+                    muzzle.localRotation = Quaternion.Euler(muzzle.localEulerAngles.x, 87.9999f, muzzle.localEulerAngles.z); ;
                 }
                 if (muzzle.localRotation.y < -0.7f)
                 {
-                    muzzle.localRotation = Quaternion.Euler(muzzle.localRotation.x, -87.9999f, muzzle.localRotation.z);
+                    muzzle.localRotation = Quaternion.Euler(muzzle.localEulerAngles.x, -87.9999f, muzzle.localEulerAngles.z);
                 }
             }
         }
@@ -99,7 +99,7 @@ public class MachineGunFire : MonoBehaviour {
     {
         if (!stopfire)
         {
-            FireButton(true);
+            isfire = true;
         }
     }
     /// <summary>

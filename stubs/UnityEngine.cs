@@ -103,6 +103,20 @@ namespace UnityEngine
             newParent?.children.Add(this);
         }
 
+        /// <summary>The local rotation as Quaternion.Euler's angles, in degrees from 0 to 360.</summary>
+        public Vector3 localEulerAngles
+        {
+            get
+            {
+                var q = localRotation;
+                double x = Math.Asin(Math.Clamp(2 * (q.w * q.x - q.y * q.z), -1, 1));
+                double y = Math.Atan2(2 * (q.x * q.z + q.w * q.y), 1 - 2 * (q.x * q.x + q.y * q.y));
+                double z = Math.Atan2(2 * (q.x * q.y + q.w * q.z), 1 - 2 * (q.x * q.x + q.z * q.z));
+                float Degrees(double radians) => (float)((radians * 180 / Math.PI + 360) % 360);
+                return new Vector3(Degrees(x), Degrees(y), Degrees(z));
+            }
+        }
+
         /// <summary>Turns by Euler angles in degrees about this transform's own axes.</summary>
         public void Rotate(float x, float y, float z) => localRotation = localRotation * Quaternion.Euler(x, y, z);
     }

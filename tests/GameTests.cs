@@ -273,17 +273,23 @@ public class GameTests
         Run("MachineFire FireButton true", "frames 1");
         Assert.Equal(1, Target("Tank0").health);
         Assert.True(Shown("Flash"));
-        bool flashWentOff = false;
-        for (int i = 0; i < 5; i++)
+        bool FlashGoesOff()
         {
-            Run("frames 1");
-            flashWentOff |= !Shown("Flash");
+            bool flashWentOff = false;
+            for (int i = 0; i < 5; i++)
+            {
+                Run("frames 1");
+                flashWentOff |= !Shown("Flash");
+            }
+            return flashWentOff;
         }
-        Assert.True(flashWentOff);
+        Assert.True(FlashGoesOff());
         Assert.False(Target("Tank0").isDead);
         Run("frames 4");
         Assert.True(Target("Tank0").isDead);
         Assert.Equal(1, EnemyHealth.tank);
+        Run("frames 40");
+        Assert.True(FlashGoesOff());
 
         Run("MachineFire FireButton false", "frames 10");
         Assert.False(Shown("Flash"));
